@@ -108,12 +108,12 @@ public sealed class OptimizeMovementToClickCommand : ITimelineCommand
             }
         }
 
-        // parentGroup is assumed to be at the top level; for a click nested two or more levels
-        // deep, IndexOf returns -1.
-        var parentIndex = actions.IndexOf(parentGroup);
-        _originalParentGroup = parentGroup;
-        _replacementParentGroup = sanitizedParent;
-        actions[parentIndex] = sanitizedParent;
+        // The parent group may itself be nested: its ancestors are cloned around the sanitized
+        // copy and the top-level one is swapped, so Undo restores that top-level group.
+        ActionTreeLocator.TryLocatePath(actions, parentGroup.Id, out _, out var parentIndex, out var parentsChain);
+        var (originalTopLevel, replacementTopLevel) = ActionTreeLocator.ReplaceAtPath(actions, parentIndex, parentGroup, sanitizedParent, parentsChain);
+        _originalParentGroup = (GroupAction)originalTopLevel;
+        _replacementParentGroup = (GroupAction)replacementTopLevel;
     }
 
     public void Undo(ObservableCollection<AutomationAction> actions)
