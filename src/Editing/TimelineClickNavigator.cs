@@ -25,19 +25,11 @@ public static class TimelineClickNavigator
                 ids.Add(action.Id);
             }
 
-            // Descends only one level: clicks inside a group nested within a group are not
-            // collected.
+            // Descends into groups at any depth: a group's clicks come where the group stands,
+            // which keeps recording order.
             if (action is GroupAction group)
             {
-                foreach (AutomationAction child in group.Children)
-                {
-                    // A group's own clicks come right after the group's ID in the list, which
-                    // keeps recording order.
-                    if (IsClickAction(child))
-                    {
-                        ids.Add(child.Id);
-                    }
-                }
+                ids.AddRange(FlattenClickActionIds(group.Children));
             }
         }
 

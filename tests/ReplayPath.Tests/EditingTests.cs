@@ -125,12 +125,13 @@ public class EditingTests
     {
         var first = Click();
         var sequence = new ClickSequenceAction();
+        var deep = Click();
         var last = Click();
-        var actions = new List<AutomationAction> { first, new DelayAction(), Group(Move(0, 0), sequence), last };
+        var actions = new List<AutomationAction> { first, new DelayAction(), Group(Move(0, 0), sequence, Group(deep)), last };
 
-        Assert.Equal(new[] { first.Id, sequence.Id, last.Id }, TimelineClickNavigator.FlattenClickActionIds(actions));
+        Assert.Equal(new[] { first.Id, sequence.Id, deep.Id, last.Id }, TimelineClickNavigator.FlattenClickActionIds(actions));
         Assert.Equal(sequence.Id, TimelineClickNavigator.FindAdjacentClick(actions, first.Id, forward: true));
-        Assert.Equal(sequence.Id, TimelineClickNavigator.FindAdjacentClick(actions, last.Id, forward: false));
+        Assert.Equal(deep.Id, TimelineClickNavigator.FindAdjacentClick(actions, last.Id, forward: false));
         Assert.Equal(first.Id, TimelineClickNavigator.FindAdjacentClick(actions, null, forward: true));
         Assert.Equal(last.Id, TimelineClickNavigator.FindAdjacentClick(actions, null, forward: false));
         Assert.Null(TimelineClickNavigator.FindAdjacentClick(actions, first.Id, forward: false));
