@@ -28,7 +28,6 @@ public static class StartPositionPlaybackGate
     {
         // Unlike the overlay check, this does not require HasImage, so Automatic mode runs
         // alignment even before any capture.
-        var ok= startPosition is not null && startPosition.Mode == StartAlignmentMode.Automatic;
-        return ok;
+        return startPosition is not null && startPosition.Mode == StartAlignmentMode.Automatic;
     }
 }
