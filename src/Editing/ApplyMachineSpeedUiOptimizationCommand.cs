@@ -101,10 +101,9 @@ public sealed class ApplyMachineSpeedUiOptimizationCommand : ITimelineCommand
         {
             if (working[i] is GroupAction nestedGroup)
             {
-                var nestedChanged = false;
                 // Changed nested groups are cloned and unchanged ones stay the same instance, so
                 // the shared tree keeps identity wherever nothing changed.
-                var newNestedChildren = TransformChildren(nestedGroup.Children, out nestedChanged);
+                var newNestedChildren = TransformChildren(nestedGroup.Children, out var nestedChanged);
                 if (nestedChanged)
                 {
                     var sanitizedNested = (GroupAction)AutomationActionCloner.Clone(nestedGroup);

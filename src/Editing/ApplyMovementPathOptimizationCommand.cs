@@ -94,8 +94,7 @@ public sealed class ApplyMovementPathOptimizationCommand : ITimelineCommand
         {
             if (working[i] is GroupAction nestedGroup)
             {
-                var nestedChanged = false;
-                var newNestedChildren = TransformChildren(nestedGroup.Children, out nestedChanged);
+                var newNestedChildren = TransformChildren(nestedGroup.Children, out var nestedChanged);
                 if (nestedChanged)
                 {
                     var sanitizedNested = (GroupAction)AutomationActionCloner.Clone(nestedGroup);
