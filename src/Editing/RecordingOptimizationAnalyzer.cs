@@ -124,7 +124,7 @@ public static class RecordingOptimizationAnalyzer
             visit(action);
             if (action is GroupAction group)
             {
-                CollectDeep(group.Children.ToList(), visit);
+                CollectDeep(group.Children, visit);
             }
         }
     }
